@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Wms.Bsos.Api.Client
+{
+    public interface IAuthApiClient
+    {
+        Task<string> AuthenticateAsync();
+    }
+}
