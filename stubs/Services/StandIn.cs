@@ -2,7 +2,9 @@
 // listening where its --urls setting says.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Routing;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
 
 namespace Stubs.Services
 {
@@ -13,13 +15,16 @@ namespace Stubs.Services
         public static WebApplication Build(string[] args)
         {
             var builder = WebApplication.CreateBuilder(args);
-            builder.Services.AddSingleton<AuthStandIn>().AddSingleton<AccessStandIn>();
+            builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
+            builder.Services.AddSingleton<AuthStandIn>().AddSingleton<AccessStandIn>().AddSingleton<BsosStandIn>();
             var app = builder.Build();
 
             var auth = app.Services.GetRequiredService<AuthStandIn>();
             auth.Map(app.MapGroup("/auth"));
-            app.Services.GetRequiredService<AccessStandIn>().Map(app.MapGroup("/access").AddEndpointFilter(
-                async (context, next) => await auth.IsAuthorizedAsync(context.HttpContext.Request) ? await next(context) : Results.Unauthorized()));
+            RouteGroupBuilder Authorized(string prefix) => app.MapGroup(prefix).AddEndpointFilter(
+                async (context, next) => await auth.IsAuthorizedAsync(context.HttpContext.Request) ? await next(context) : Results.Unauthorized());
+            app.Services.GetRequiredService<AccessStandIn>().Map(Authorized("/access"));
+            app.Services.GetRequiredService<BsosStandIn>().Map(Authorized("/bsos"));
             return app;
         }
     }
