@@ -7,9 +7,10 @@ namespace Wms.Bsos.Api.Client.Api
 {
     /// <summary>
     /// Routes of the access service. The Authorization header marks every request for
-    /// CustomHttpClientHandler, which fills in the token.
+    /// CustomHttpClientHandler, which fills in the token. The client checks the status itself.
     /// </summary>
     [Header("Authorization", "Bearer")]
+    [AllowAnyStatusCode]
     public interface IAccessApi
     {
         [Post("tenants/{tenantId}/trustedclients")]

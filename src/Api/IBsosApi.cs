@@ -10,7 +10,8 @@ namespace Wms.Bsos.Api.Client.Api
 {
     /// <summary>
     /// Routes of the BSOS service. The Authorization header marks every request for
-    /// CustomHttpClientHandler, which fills in the token.
+    /// CustomHttpClientHandler, which fills in the token. Calls whose status the client checks
+    /// itself allow any status code; the others throw ApiException on a non-success status.
     /// </summary>
     [Header("Authorization", "Bearer")]
     public interface IBsosApi
@@ -19,6 +20,7 @@ namespace Wms.Bsos.Api.Client.Api
         Task<Response<Device>> GetDeviceByIdAsync([Path] string id);
 
         [Get("devices")]
+        [AllowAnyStatusCode]
         Task<Response<List<Device>>> GetDevicesAsync();
 
         [Put("devices")]
@@ -26,12 +28,15 @@ namespace Wms.Bsos.Api.Client.Api
         Task<HttpResponseMessage> UpdateDeviceAsync([Body] UpdateDeviceRequest request);
 
         [Delete("devices/{deviceId}")]
+        [AllowAnyStatusCode]
         Task<HttpResponseMessage> UnlinkDeviceAsync([Path] string deviceId);
 
         [Post("datatransactions")]
+        [AllowAnyStatusCode]
         Task<Response<DataTransaction>> StartDataTransactionAsync();
 
         [Post("datatransactions/{transactionId}/commit")]
+        [AllowAnyStatusCode]
         Task<HttpResponseMessage> CommitDataTransactionAsync([Path] string transactionId);
 
         [Post("datatransactions/{transactionId}/barcodes")]
@@ -50,9 +55,11 @@ namespace Wms.Bsos.Api.Client.Api
         Task<Response<ReplenishmentTransaction>> GetReplenishmentTransaction();
 
         [Post("replenishments/download")]
+        [AllowAnyStatusCode]
         Task<Response<DownloadResponse<ReplenishmentLine>>> DownloadReplenishmentsFromBsosAsync([Body] ReplenishmentDownloadRequest request);
 
         [Post("replenishments/acknowledge")]
+        [AllowAnyStatusCode]
         Task<HttpResponseMessage> AcknowledgeReplenishmentTransactionAsync([Body] ReplenishmentAcknowledgeRequest request);
     }
 }

@@ -15,7 +15,7 @@ namespace Stubs.Services
 
         public void Map(RouteGroupBuilder group)
         {
-            group.MapPost("/tenants/{tenantId}/trustedclients", (string tenantId) =>
+            group.MapPost("/tenants/{tenantId}/trustedclients", () =>
             {
                 var client = new ClientKey {ClientId = Guid.NewGuid().ToString("N"), ClientSecret = Convert.ToBase64String(RandomNumberGenerator.GetBytes(32))};
                 var response = new ClientKeyResponse {Client = client, ExpiredAt = DateTime.UtcNow.AddDays(30)};

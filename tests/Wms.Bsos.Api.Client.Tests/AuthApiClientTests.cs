@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -40,7 +41,7 @@ namespace Wms.Bsos.Api.Client.Tests
         [InlineData("{\"ClientId\": \"wms-backend\", \"ClientSecret\": \"wrong\"}", typeof(BsosApiAuthorizationException))]
         [InlineData("{[", typeof(BsosApiCredentialsNotFoundException))]
         [InlineData(null, typeof(BsosApiCredentialsNotFoundException))]
-        public async Task BadCredentialsThrow(string keyFile, System.Type exception)
+        public async Task BadCredentialsThrow(string keyFile, Type exception)
         {
             var original = File.ReadAllText(StandInFixture.KeyFile);
             try

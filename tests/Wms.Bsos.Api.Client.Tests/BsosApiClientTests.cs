@@ -1,11 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using Daldetro.Bsos.Contracts;
 using Daldetro.Bsos.Contracts.Requests;
 using Microsoft.Extensions.DependencyInjection;
+using RestEase;
 using Stubs.Services;
 using Wms.Bsos.Api.Client.Models;
 using Xunit;
@@ -79,6 +81,16 @@ namespace Wms.Bsos.Api.Client.Tests
 
             await Assert.ThrowsAsync<NotSupportedException>(() =>
                 _client.TransactionalUploadAsync(transactionId, TransactionalUploadRequest<Device>.CreateInstance(Lines(1), 500)));
+        }
+
+        [Fact]
+        public async Task AnUnknownDataTransactionIsRefused()
+        {
+            await Assert.ThrowsAsync<ApiException>(() =>
+                _client.TransactionalUploadAsync("unknown", TransactionalUploadRequest<Barcode>.CreateInstance(Lines(1), 500)));
+
+            var commit = await Assert.ThrowsAsync<HttpRequestException>(() => _client.CommitDataTransactionAsync("unknown"));
+            Assert.Contains("404", commit.Message);
         }
 
         [Fact]
