@@ -15,7 +15,7 @@ namespace Wms.Bsos.Api.Client.Extensions
                 return;
             }
 
-            var content = response.Content == null ? string.Empty : await response.Content.ReadAsStringAsync();
+            var content = await response.Content.ReadAsStringAsync();
             throw new HttpRequestException($"Response status code {(int)response.StatusCode} ({response.StatusCode}): {content}", null, response.StatusCode);
         }
     }
