@@ -13,8 +13,8 @@ namespace Wms.Bsos.Api.Client.QR
         public string Generate(string data)
         {
             ValidateArguments(data);
-            var qrCode = GenerateQRCode(data);
-            var qrGraphic = qrCode.GetGraphic(Constants.PixelsPerModule);
+            using var qrCode = GenerateQRCode(data);
+            using var qrGraphic = qrCode.GetGraphic(Constants.PixelsPerModule);
             var result = qrGraphic.ConvertToBase64();
 
             return result;
@@ -37,8 +37,8 @@ namespace Wms.Bsos.Api.Client.QR
         public string GenerateWithLogo(string data, Bitmap logo)
         {
             ValidateArguments(data);
-            var qrCode = GenerateQRCode(data);
-            var qrGraphic = qrCode.GetGraphic(Constants.PixelsPerModule, Constants.DarkColor, Constants.LightColor, logo);
+            using var qrCode = GenerateQRCode(data);
+            using var qrGraphic = qrCode.GetGraphic(Constants.PixelsPerModule, Constants.DarkColor, Constants.LightColor, logo);
             var result = qrGraphic.ConvertToBase64();
 
             return result;
@@ -55,7 +55,7 @@ namespace Wms.Bsos.Api.Client.QR
 
         private QRCode GenerateQRCode(string data)
         {
-            var qrGenerator = new QRCodeGenerator();
+            using var qrGenerator = new QRCodeGenerator();
             // Error correction level Q recovers about 25% damage, which leaves room for the logo
             // drawn over the centre.
             var qrCodeData = qrGenerator.CreateQrCode(data, QRCodeGenerator.ECCLevel.Q);
