@@ -21,7 +21,7 @@ namespace Wms.Bsos.Api.Client
     public class AccessApiClient : IAccessApiClient
     {
         private readonly IAccessApi _client;
-        private const string DaldetroTentantId = "-1";
+        private const string DaldetroTenantId = "-1";
 
         public AccessApiClient(IApiConfig config, IAuthApiClient authApiClient)
         {
@@ -40,11 +40,11 @@ namespace Wms.Bsos.Api.Client
         {
             try
             {
-                var linkDeviceResponse = await CreateTrustedClientAsync();
-                var clientKey = linkDeviceResponse.Client;
+                var clientKeyResponse = await CreateTrustedClientAsync();
+                var clientKey = clientKeyResponse.Client;
 
                 var qrData = GenerateQrData(clientKey);
-                return LinkDeviceResponse.SuccessResponse(clientKey.ClientId, qrData,linkDeviceResponse.ExpiredAt);
+                return LinkDeviceResponse.SuccessResponse(clientKey.ClientId, qrData,clientKeyResponse.ExpiredAt);
             }
             catch (Exception e)
             {
@@ -71,7 +71,7 @@ namespace Wms.Bsos.Api.Client
 
         private async Task<ClientKeyResponse> CreateTrustedClientAsync()
         {
-            using var response = await _client.CreateDaldetroClient(DaldetroTentantId);
+            using var response = await _client.CreateDaldetroClient(DaldetroTenantId);
             response.ResponseMessage.EnsureSuccessStatusCode();
             var content = await response.ResponseMessage.Content.ReadAsAsync<ClientKeyResponse>();
             return content;

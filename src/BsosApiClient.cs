@@ -124,8 +124,8 @@ namespace Wms.Bsos.Api.Client
             using (var response = await _client.StartDataTransactionAsync().ConfigureAwait(false))
             {
                 await response.ResponseMessage.EnsureSuccessStatusCodeAsync();
-                var dataString = await response.ResponseMessage.Content.ReadAsAsync<DataTransaction>().ConfigureAwait(false);
-                id = dataString.Id;
+                var dataTransaction = await response.ResponseMessage.Content.ReadAsAsync<DataTransaction>().ConfigureAwait(false);
+                id = dataTransaction.Id;
             }
 
             return id;
