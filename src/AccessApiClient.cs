@@ -73,8 +73,7 @@ namespace Wms.Bsos.Api.Client
         {
             using var response = await _client.CreateDaldetroClient(DaldetroTenantId);
             response.ResponseMessage.EnsureSuccessStatusCode();
-            var content = await response.ResponseMessage.Content.ReadAsAsync<ClientKeyResponse>();
-            return content;
+            return await response.ResponseMessage.Content.ReadAsAsync<ClientKeyResponse>();
         }
 
         /// <summary>
@@ -86,9 +85,7 @@ namespace Wms.Bsos.Api.Client
             var data = JsonConvert.SerializeObject(clientKey);
             var base64AsStr = Convert.ToBase64String(Encoding.UTF8.GetBytes(data));
             var qrGen = new QRBarcodeImageGenerator();
-            var base64 = qrGen.GenerateWithDaldetroLogo(base64AsStr);
-
-            return base64;
+            return qrGen.GenerateWithDaldetroLogo(base64AsStr);
         }
     }
 }

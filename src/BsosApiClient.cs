@@ -137,7 +137,7 @@ namespace Wms.Bsos.Api.Client
         public async Task<bool> UpdateDeviceAsync(UpdateDeviceRequest request)
         {
             using var response = await _client.UpdateDeviceAsync(request).ConfigureAwait(false);
-            return await Task.FromResult(response.IsSuccessStatusCode);
+            return response.IsSuccessStatusCode;
         }
 
         /// <summary>

@@ -14,14 +14,12 @@ namespace Wms.Bsos.Api.Client.Converters
         public DateTime Convert(
             DateTime source, DateTime destination, ResolutionContext context)
         {
-            var ret = source;
-
             // Both Local and Unspecified values are shifted, because ToUniversalTime treats
             // Unspecified as local time. Values already marked Utc are returned as-is, so they
             // never shift twice.
-            return ret.Kind != DateTimeKind.Utc
-                ? ret.ToUniversalTime()
-                : ret;
+            return source.Kind != DateTimeKind.Utc
+                ? source.ToUniversalTime()
+                : source;
         }
     }
 }

@@ -14,14 +14,12 @@ namespace Wms.Bsos.Api.Client.Converters
         public DateTime Convert(
             DateTime source, DateTime destination, ResolutionContext context)
         {
-            var ret = source;
-
             // Only values whose Kind is Utc are converted. Local and Unspecified values pass
             // through unchanged, so an incoming value is shifted to local only if it arrives
             // marked Utc.
-            return ret.Kind == DateTimeKind.Utc
-                ? ret.ToLocalTime()
-                : ret;
+            return source.Kind == DateTimeKind.Utc
+                ? source.ToLocalTime()
+                : source;
         }
     }
 }

@@ -26,8 +26,7 @@ namespace Wms.Bsos.Api.Client.Helpers
                 return null;
             }
 
-            var authCreds = JsonConvert.DeserializeObject<AuthCredentials>(File.ReadAllText(filePath));
-            return authCreds;
+            return JsonConvert.DeserializeObject<AuthCredentials>(File.ReadAllText(filePath));
         }
     }
 }

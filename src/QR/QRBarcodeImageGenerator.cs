@@ -15,9 +15,7 @@ namespace Wms.Bsos.Api.Client.QR
             ValidateArguments(data);
             using var qrCode = GenerateQRCode(data);
             using var qrGraphic = qrCode.GetGraphic(Constants.PixelsPerModule);
-            var result = qrGraphic.ConvertToBase64();
-
-            return result;
+            return qrGraphic.ConvertToBase64();
         }
 
         public string GenerateWithDaldetroLogo(string data)
@@ -29,8 +27,7 @@ namespace Wms.Bsos.Api.Client.QR
             using var logoStream = assembly.GetManifestResourceStream(assembly.GetName().Name + ".Resources.daldetro.ico");
             using var logo = new Bitmap(logoStream);
 
-            var qrImage = GenerateWithLogo(data, logo);
-            return qrImage;
+            return GenerateWithLogo(data, logo);
         }
 
 
@@ -39,9 +36,7 @@ namespace Wms.Bsos.Api.Client.QR
             ValidateArguments(data);
             using var qrCode = GenerateQRCode(data);
             using var qrGraphic = qrCode.GetGraphic(Constants.PixelsPerModule, Constants.DarkColor, Constants.LightColor, logo);
-            var result = qrGraphic.ConvertToBase64();
-
-            return result;
+            return qrGraphic.ConvertToBase64();
         }
 
         /// <summary>
@@ -59,9 +54,7 @@ namespace Wms.Bsos.Api.Client.QR
             // Error correction level Q recovers about 25% damage, which leaves room for the logo
             // drawn over the centre.
             var qrCodeData = qrGenerator.CreateQrCode(data, QRCodeGenerator.ECCLevel.Q);
-            var qrCode = new QRCode(qrCodeData);
-
-            return qrCode;
+            return new QRCode(qrCodeData);
         }
     }
 }
